@@ -40,8 +40,8 @@ namespace com.valvotec.kdtable.Core
         /// </summary>
         private Dictionary<Entity, BlockReference> ebdic = new Dictionary<Entity, BlockReference>();
         /// <summary>
-        /// Grouping compares with a strict less-than, so a tolerance of zero matches no line at
-        /// all.
+        /// Set by the constructor; grouping compares with a strict less-than, so the parameterless
+        /// constructor's zero matches no line.
         /// </summary>
         private double mistake;//定义工程误差值
         private double linemistake;//定义同点误差值
@@ -49,6 +49,16 @@ namespace com.valvotec.kdtable.Core
         private double mistakey;
         private Transaction trans;
         private BlockReference currentblock;
+
+        public AcadLine2TableCore()
+        {
+        }
+
+        public AcadLine2TableCore(double mistake)
+        {
+            this.mistake = mistake;
+            GMistake(ref xlines, ref ylines, ref this.mistake, ref mistakex, ref mistakey, ref linemistake);
+        }
 
         /// <summary>
         /// Returns true for any selection, transaction and mode, without examining its arguments.
