@@ -34,7 +34,7 @@ public class CommandTest
         Drawing.Open(grid);
 
         new KdTableCommands().TagTable();
-        Assert.Equal(0, grid[0].Hyperlinks.Count);
+        Assert.Empty(grid[0].Hyperlinks);
 
         Drawing.Open().Editor.TypedNumbers.Enqueue(0.5);
         new KdTableCommands().TagTable();
