@@ -164,6 +164,36 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class AttributeReference : DBText
     {
         public bool IsConstant { get; set; }
+        public string Tag { get; set; }
+
+        /// <summary>
+        /// Takes the definition's tag, text and text settings, placed by the block reference's transform.
+        /// </summary>
+        public void SetAttributeFromBlock(AttributeDefinition definition, Matrix3d blockTransform)
+        {
+            Tag = definition.Tag;
+            TextString = definition.TextString;
+            Height = definition.Height;
+            WidthFactor = definition.WidthFactor;
+            Rotation = definition.Rotation;
+            Thickness = definition.Thickness;
+            HorizontalMode = definition.HorizontalMode;
+            VerticalMode = definition.VerticalMode;
+            Position = definition.Position + blockTransform.Offset;
+        }
+    }
+
+    /// <summary>
+    /// A block reference's attributes by id; an appended attribute gets its id at once.
+    /// </summary>
+    public class AttributeCollection : Collection<ObjectId>
+    {
+        public ObjectId AppendAttribute(AttributeReference attribute)
+        {
+            ObjectId id = attribute.AddToDatabase();
+            Add(id);
+            return id;
+        }
     }
 
     public class MText : Entity
@@ -196,6 +226,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Point3d Position { get; set; }
         public ObjectId BlockTableRecord { get; }
+        public AttributeCollection AttributeCollection { get; } = new AttributeCollection();
+
+        public Matrix3d BlockTransform
+        {
+            get { return new Matrix3d(Position - new Point3d()); }
+        }
 
         public void Explode(DBObjectCollection entitySet)
         {

@@ -42,6 +42,19 @@ namespace Autodesk.AutoCAD.Geometry
         public double Y { get; }
         public double Z { get; }
     }
+
+    /// <summary>
+    /// A transform; the stand-in's block references are neither scaled nor rotated, so it only moves.
+    /// </summary>
+    public struct Matrix3d
+    {
+        internal Matrix3d(Vector3d offset)
+        {
+            Offset = offset;
+        }
+
+        internal Vector3d Offset { get; }
+    }
 }
 
 namespace Autodesk.AutoCAD.Runtime

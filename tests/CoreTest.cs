@@ -35,7 +35,7 @@ public class CoreTest
     }
 
     [Fact]
-    public void SetToCellRefPointsAtTheCellBlock()
+    public void SetToCellRefPointsAtTheCellBlockWithTheText()
     {
         Document doc = Drawing.Open();
         AcadLine2TableCore core = new AcadLine2TableCore();
@@ -46,6 +46,8 @@ public class CoreTest
         using (Transaction trans = doc.Database.TransactionManager.StartTransaction())
         {
             Assert.Equal("单元格", ((BlockTableRecord)trans.GetObject(first.BlockTableRecord, OpenMode.ForRead)).Name);
+            AttributeReference ar = (AttributeReference)trans.GetObject(first.AttributeCollection[0], OpenMode.ForRead);
+            Assert.Equal(new[] { "DH2", "A" }, new[] { ar.Tag, ar.TextString });
         }
         Assert.Equal(first.BlockTableRecord, second.BlockTableRecord);
     }

@@ -127,6 +127,7 @@ namespace com.valvotec.kdtable.Core
                 foreach (Entity _ent in parts)
                 {
                     Entity ement = _ent.Clone() as Entity;
+                    _ent.Dispose();
                     ebdic.Add(ement, (ent as BlockReference));
                     Addobject(ement, trans);
                 }
@@ -268,9 +269,7 @@ namespace com.valvotec.kdtable.Core
         public DataTable ToDataTable()
         {
 
-            // Wraps a newly constructed AcadLine2TableCore rather than this instance, so the lines
-            // and texts collected here are not passed to the converter.
-            return ((IACAD2DataTable)(new AutoCADTableToDataTableCore((IACAD2DataTable)new AcadLine2TableCore()))).ToDataTable();
+            return ((IACAD2DataTable)(new AutoCADTableToDataTableCore((IACAD2DataTable)this))).ToDataTable();
         }
 
         /// <summary>
@@ -301,7 +300,10 @@ namespace com.valvotec.kdtable.Core
                 att.VerticalMode = TextVerticalMode.TextVerticalMid;
                 
             }
-            // Only the block reference is returned to the caller.
+            // The attribute goes onto the block reference, which alone is returned to the caller.
+            AttributeReference ar = new AttributeReference();
+            ar.SetAttributeFromBlock(att, bf.BlockTransform);
+            bf.AttributeCollection.AppendAttribute(ar);
             return bf;
         }
 
