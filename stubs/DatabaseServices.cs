@@ -238,7 +238,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (Entity ent in ((BlockTableRecord)BlockTableRecord.Target).Entities)
             {
                 Entity part = (Entity)ent.Clone();
-                part.Move(Position - new Point3d());
+                part.Move(BlockTransform.Offset);
                 entitySet.Add(part);
             }
         }
