@@ -57,17 +57,17 @@ public class CoreTest
     {
         Line horizontal = Line(0, 1, 5, 1);
         Line vertical = Line(2, 0, 2, 5);
-        Assert.True(horizontal.IsVisiblyZero());
-        Assert.True(vertical.IsVisiblyZero());
-        Assert.False(Line(0, 0, 3, 4).IsVisiblyZero());
-        Assert.False(Line(1, 1, 1, 1).IsVisiblyZero());
-        Assert.True(horizontal.IsParallelToerror(Vector3d.XAxis));
-        Assert.False(horizontal.IsParallelToerror(Vector3d.YAxis));
-        Assert.True(vertical.IsParallelToerror(Vector3d.YAxis));
+        Assert.True(horizontal.IsHorizontalOrVertical());
+        Assert.True(vertical.IsHorizontalOrVertical());
+        Assert.False(Line(0, 0, 3, 4).IsHorizontalOrVertical());
+        Assert.False(Line(1, 1, 1, 1).IsHorizontalOrVertical());
+        Assert.True(horizontal.IsParallelTo(Vector3d.XAxis));
+        Assert.False(horizontal.IsParallelTo(Vector3d.YAxis));
+        Assert.True(vertical.IsParallelTo(Vector3d.YAxis));
 
-        Assert.Equal(0, horizontal.IndexOf());
-        horizontal.SetDynamicBlockReference("3X", 0);
-        Assert.Equal(3, horizontal.IndexOf());
+        Assert.Equal(0, horizontal.TagIndex());
+        horizontal.SetTag("3X", 0);
+        Assert.Equal(3, horizontal.TagIndex());
     }
 
     [Fact]

@@ -17,7 +17,7 @@ namespace com.valvotec.kdtable.Core
         /// <summary>
         /// True when the line is nearly horizontal or nearly vertical; a zero-length line is not.
         /// </summary>
-        public static bool IsVisiblyZero(this Line line)
+        public static bool IsHorizontalOrVertical(this Line line)
         {
             Vector3d d = line.EndPoint - line.StartPoint;
             bool zeroX = Math.Abs(d.X) < Tolerance;
@@ -28,7 +28,7 @@ namespace com.valvotec.kdtable.Core
         /// <summary>
         /// True when the line's direction is parallel to the axis within the tolerance.
         /// </summary>
-        public static bool IsParallelToerror(this Line line, Vector3d axis)
+        public static bool IsParallelTo(this Line line, Vector3d axis)
         {
             Vector3d d = line.EndPoint - line.StartPoint;
             double cx = d.Y * axis.Z - d.Z * axis.Y;
@@ -41,7 +41,7 @@ namespace com.valvotec.kdtable.Core
         /// <summary>
         /// Writes the tag as the name of the line's hyperlink at index, adding hyperlinks up to it.
         /// </summary>
-        public static void SetDynamicBlockReference(this Line line, string tag, int index)
+        public static void SetTag(this Line line, string tag, int index)
         {
             while (line.Hyperlinks.Count <= index)
             {
@@ -53,7 +53,7 @@ namespace com.valvotec.kdtable.Core
         /// <summary>
         /// The number at the start of the line's tag ("3X" gives 3), 0 when it has none.
         /// </summary>
-        public static int IndexOf(this Line line)
+        public static int TagIndex(this Line line)
         {
             int index = 0;
             if (line.Hyperlinks.Count > 0 && line.Hyperlinks[0].Name != null)

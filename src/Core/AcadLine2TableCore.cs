@@ -152,16 +152,16 @@ namespace com.valvotec.kdtable.Core
         {
 
             //故名思议就象是说图形中两东西很靠近但是不一定是点到点对上了；这条是近似的水平或垂直线
-            if (line.IsVisiblyZero())
+            if (line.IsHorizontalOrVertical())
             {
 
                 //判断直线是横向的还是纵向的
-                if (line.IsParallelToerror(Vector3d.XAxis))
+                if (line.IsParallelTo(Vector3d.XAxis))
                 {
 
                     ylines.Add(line);
                 }
-                else if (line.IsParallelToerror(Vector3d.YAxis))
+                else if (line.IsParallelTo(Vector3d.YAxis))
                 {
                     xlines.Add(line);
                 }
@@ -188,16 +188,16 @@ namespace com.valvotec.kdtable.Core
                 using (TextStyleTable acTextStyleTbl = acTrans.GetObject(fontstyleid, OpenMode.ForRead) as TextStyleTable)
                 {
                     // Both grouping passes run before the tagging loops below, which write each
-                    // line's IndexOf value back with an X or Y suffix.
+                    // line's TagIndex value back with an X or Y suffix.
                     AcadLine2TableCore.LineyComplete(ylines, mistake, linemistake);
                     AcadLine2TableCore.LinexComplete(xlines, mistake, linemistake);
                     foreach (var each in xlines)
                     {
-                        each.SetDynamicBlockReference(each.IndexOf().ToString() + "X", 0); ;
+                        each.SetTag(each.TagIndex().ToString() + "X", 0); ;
                     }
                     foreach (var each in ylines)
                     {
-                        each.SetDynamicBlockReference(each.IndexOf().ToString() + "Y", 0);
+                        each.SetTag(each.TagIndex().ToString() + "Y", 0);
                     }
                 }
                 acTrans.Commit();
@@ -225,9 +225,9 @@ namespace com.valvotec.kdtable.Core
                 {
                     // The tag is written only when the line's current index differs from the group
                     // number.
-                    if (vxline.IndexOf() != rdindex)
+                    if (vxline.TagIndex() != rdindex)
                     {
-                        vxline.SetDynamicBlockReference(rdindex.ToString() + "Y", 0);
+                        vxline.SetTag(rdindex.ToString() + "Y", 0);
                     }
                 }
             }
@@ -252,9 +252,9 @@ namespace com.valvotec.kdtable.Core
                 //找寻这一列内的所有行
                 foreach (var vyline in xlines.Where(the => Math.Abs(the.EndPoint.Y - coy) < mistake))
                 {
-                    if (vyline.IndexOf() != coindex)
+                    if (vyline.TagIndex() != coindex)
                     {
-                        vyline.SetDynamicBlockReference(coindex.ToString() + "X", 0); ;
+                        vyline.SetTag(coindex.ToString() + "X", 0); ;
                     }
                 }
             }
