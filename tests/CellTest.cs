@@ -21,7 +21,7 @@ public class CellTest
     [Fact]
     public void CloneMeCopiesLayoutAndTextOnly()
     {
-        Cell cell = new DerivedCell { Row = 2, Column = 3, RowSpan = 2, ColSpan = 4, Left = 1, Bottom = 5, Width = 10, Height = 8, Text = "t", Rotation = 90, Content = "c", Aligh = 7, IsVertical = true };
+        Cell cell = new DerivedCell { Row = 2, Column = 3, RowSpan = 2, ColSpan = 4, Left = 1, Bottom = 5, Width = 10, Height = 8, Text = "t", Rotation = 90, Content = "c", Align = 7, IsVertical = true };
         cell.Init();
 
         Cell copy = cell.CloneMe();
@@ -31,7 +31,7 @@ public class CellTest
         Assert.True(copy.IsInit);
         Assert.Equal(new object[] { 2, 3, 2, 4, 1.0, 5.0, 10.0, 8.0, "t", 90.0 }, new object[] { copy.Row, copy.Column, copy.RowSpan, copy.ColSpan, copy.Left, copy.Bottom, copy.Width, copy.Height, copy.Text, copy.Rotation });
         Assert.Null(copy.Content);
-        Assert.Equal(0, copy.Aligh);
+        Assert.Equal(0, copy.Align);
         Assert.False(copy.IsVertical);
     }
 }

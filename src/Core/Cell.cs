@@ -33,7 +33,7 @@ namespace com.valvotec.kdtable.Core
         private List<EntityContent> obj;
         private BlockReference blockReference;
         /// <summary>
-        /// Public field behind Aligh, so both names read and write the same value.
+        /// Public field behind Align, so both names read and write the same value.
         /// </summary>
         public int _align;
         public bool IsInit;
@@ -99,7 +99,7 @@ namespace com.valvotec.kdtable.Core
             set { this.content = value; }
         }
 
-        public int Aligh
+        public int Align
         {
             get { return this._align; }
             set { this._align = value; }
@@ -123,7 +123,7 @@ namespace com.valvotec.kdtable.Core
             set { this.obj = value; }
         }
 
-        public BlockReference Blockreferce
+        public BlockReference BlockReference
         {
             get { return this.blockReference; }
             set { this.blockReference = value; }
@@ -145,7 +145,7 @@ namespace com.valvotec.kdtable.Core
             cell.Height = this.Height;
             cell.Text = this.Text;
             cell.Rotation = this.Rotation;
-            // Content, Aligh, IsVertical, Obj and Blockreferce are not copied, so the clone keeps
+            // Content, Align, IsVertical, Obj and BlockReference are not copied, so the clone keeps
             // their defaults.
             return cell;
         }

@@ -13,7 +13,7 @@ namespace com.valvotec.kdtable.Core
         public Point3d position;
         public double rotation;
         public bool isvertical;
-        public int aligh;
+        public int align;
         public BlockReference block;
         public string content;
         public double height;
@@ -24,7 +24,7 @@ namespace com.valvotec.kdtable.Core
             this.rotation = 0.0;
             this.isvertical = false;
             // Alignment code 4 applies unless a caller sets another.
-            this.aligh = 4;
+            this.align = 4;
         }
     }
 }
