@@ -65,7 +65,7 @@ namespace com.valvotec.kdtable.Core
         /// </summary>
         public bool CanConvert(SelectionSet obj, Transaction trans, OpenMode mode = OpenMode.ForRead)
         {
-            return true; ;
+            return true;
         }
 
 
@@ -126,10 +126,10 @@ namespace com.valvotec.kdtable.Core
                 (ent as BlockReference).Explode(parts);
                 foreach (Entity _ent in parts)
                 {
-                    Entity ement = _ent.Clone() as Entity;
+                    Entity copy = _ent.Clone() as Entity;
                     _ent.Dispose();
-                    ebdic.Add(ement, (ent as BlockReference));
-                    Addobject(ement, trans);
+                    ebdic.Add(copy, ent as BlockReference);
+                    Addobject(copy, trans);
                 }
             }
             else if (ent is DBText)
@@ -193,7 +193,7 @@ namespace com.valvotec.kdtable.Core
                     AcadLine2TableCore.LinexComplete(xlines, mistake, linemistake);
                     foreach (var each in xlines)
                     {
-                        each.SetTag(each.TagIndex().ToString() + "X", 0); ;
+                        each.SetTag(each.TagIndex().ToString() + "X", 0);
                     }
                     foreach (var each in ylines)
                     {
@@ -254,7 +254,7 @@ namespace com.valvotec.kdtable.Core
                 {
                     if (vyline.TagIndex() != coindex)
                     {
-                        vyline.SetTag(coindex.ToString() + "X", 0); ;
+                        vyline.SetTag(coindex.ToString() + "X", 0);
                     }
                 }
             }
@@ -269,7 +269,7 @@ namespace com.valvotec.kdtable.Core
         public DataTable ToDataTable()
         {
 
-            return ((IACAD2DataTable)(new AutoCADTableToDataTableCore((IACAD2DataTable)this))).ToDataTable();
+            return new AutoCADTableToDataTableCore(this).ToDataTable();
         }
 
         /// <summary>

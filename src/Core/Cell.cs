@@ -133,7 +133,7 @@ namespace com.valvotec.kdtable.Core
         {
             // Creating the copy from the runtime type gives a derived class a copy of its own
             // type, but that type needs a public parameterless constructor or Activator throws.
-            Cell cell = (Cell) Activator.CreateInstance(base.GetType());
+            Cell cell = (Cell) Activator.CreateInstance(this.GetType());
             cell.IsInit = this.IsInit;
             cell.ColSpan = this.ColSpan;
             cell.RowSpan = this.RowSpan;
@@ -157,7 +157,7 @@ namespace com.valvotec.kdtable.Core
         /// ArgumentNullException.
         /// </summary>
         public static string Content2Text(string content) => 
-            new Regex(@"{\\T*;(?<text>.*?)}").Replace(content, new MatchEvaluator(Cell.FormatText)).Replace(@"\~", " ");
+            new Regex(@"{\\T*;(?<text>.*?)}").Replace(content, Cell.FormatText).Replace(@"\~", " ");
 
         /// <summary>
         /// Keeps only the captured text, dropping the braces and prefix of the match.
